@@ -11,6 +11,7 @@ namespace Avatar_3D_Adventure
     public class E_Bounce : Enemy
     {
         private const float MOVE_SPEED = 3.5f;
+        private const int TERMINAL_VELOCITY = 15;
         public E_Bounce(Vector3 position, Model model, Vector3 dimensions, Game1 game)
             : base(position, model, dimensions, game)
         {

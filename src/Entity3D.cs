@@ -23,7 +23,7 @@ namespace Avatar_3D_Adventure
         float minZ;
         float maxZ;
 
-        Vector3 position;
+        protected Vector3 position;
         Vector3 dimensions;
 
         Vector3 startPosition;

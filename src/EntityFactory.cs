@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework.Graphics;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
-using Avatar_Animation;
 using Microsoft.Xna.Framework.Input;
 
 namespace Avatar_3D_Adventure

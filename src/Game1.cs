@@ -21,6 +21,7 @@ namespace Avatar_3D_Adventure
         // Main Variables
         GraphicsDeviceManager graphics;
         SpriteBatch spriteBatch;
+        public const int GAME_WIDTH = 1280;
 
         // Asset Console
         public Texture2D Empty;

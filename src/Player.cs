@@ -199,7 +199,7 @@ namespace Avatar_3D_Adventure
 
         public override void customUpdate(GameTime gameTime)
         {
-            if (!alive)
+            if (!Alive)
                 return;
 
             //rumble
@@ -462,7 +462,7 @@ namespace Avatar_3D_Adventure
 
         public override void customDraw()
         {
-            if (!alive)
+            if (!Alive)
                 return;
 
             // Draw the avatar.
@@ -555,7 +555,7 @@ namespace Avatar_3D_Adventure
 
         protected override void onCollision(Entity3D other, Vector3 adjVector)
         {
-            if (!alive)
+            if (!Alive)
                 return;
 
             if (other == this) //Never collide with ourselves

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Microsoft.Xna.Framework.Graphics;
-using Avatar_Animation;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 

@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using Avatar_3D_Adventure;
+using StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// The one Game1 of the test process, made and stepped as Program does. Its first steps, from
+    /// the splash screen to the press-start screen, are kept in BootLines.
+    /// </summary>
+    static class Play
+    {
+        static Game1 game;
+        public static readonly List<string> BootLines = new List<string>();
+
+        public static Game1 Game
+        {
+            get
+            {
+                if (game == null)
+                {
+                    game = new Game1();
+                    do
+                    {
+                        game.Tick();
+                        BootLines.Add(Terminal.Line);
+                    } while (Terminal.Line != PressStartLine && BootLines.Count < 1000);
+                }
+                return game;
+            }
+        }
+
+        public const string PressStartLine = "Menus/Logo_BG | Menus/All_Selector@726,448 | Menus/PressStart_PressStart";
+
+        public static string Line { get { return Terminal.Line; } }
+
+        public static void Steps(int count)
+        {
+            for (int i = 0; i < count; i++) Game.Tick();
+        }
+
+        /// <summary>A typed command, then enough steps for a press to come and go.</summary>
+        public static void Type(string command, int steps = 8)
+        {
+            Terminal.Command(command);
+            Steps(steps);
+        }
+
+        /// <summary>Steps until the condition holds; false if it does not within max steps.</summary>
+        public static bool Until(Func<bool> condition, int max = 1200)
+        {
+            for (int i = 0; i < max; i++)
+            {
+                if (condition()) return true;
+                Game.Tick();
+            }
+            return condition();
+        }
+
+        /// <summary>Lets go of every stick, then fades to the state and waits out the fade.</summary>
+        public static void Show(GameState state)
+        {
+            for (int pad = 1; pad <= 4; pad++)
+            {
+                Terminal.Command(pad + " lstick 0 0");
+                Terminal.Command(pad + " rstick 0 0");
+            }
+            Game.ChangeGameState(state);
+            Steps(40);
+        }
+    }
+}

@@ -211,7 +211,7 @@ namespace Avatar_3D_Adventure
                 if (File.Exists(filename))
                 {
                     // open the file
-                    FileStream stream = File.Open(filename, FileMode.Open);
+                    using FileStream stream = File.Open(filename, FileMode.Open);
 
                     // create the xml serializer
                     XmlSerializer serializer =

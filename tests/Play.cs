@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Avatar_3D_Adventure;
+using Microsoft.Xna.Framework;
 using StandIn;
 using Xunit;
 
@@ -61,9 +62,23 @@ namespace Tests
             return condition();
         }
 
-        /// <summary>Lets go of every stick, then fades to the state and waits out the fade.</summary>
+        /// <summary>
+        /// The press-start screen as at boot: a corrupt save leaves its load marked completed, and
+        /// only boot shows this screen in the game.
+        /// </summary>
+        public static void ShowPressStart()
+        {
+            GameState_PressStart.GetInstance(Game).LoadingCompleted = false;
+            Show(GameState_PressStart.GetInstance(Game));
+        }
+
+        /// <summary>
+        /// Lets go of every stick, makes pad 1 the menu pad, then fades to the state and waits out
+        /// the fade.
+        /// </summary>
         public static void Show(GameState state)
         {
+            Game1.MenuPlayer = PlayerIndex.One;
             for (int pad = 1; pad <= 4; pad++)
             {
                 Terminal.Command(pad + " lstick 0 0");

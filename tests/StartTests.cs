@@ -13,7 +13,7 @@ namespace Tests
             int pressStartAt = Play.BootLines.FindIndex(line => line.Contains("PressStart_PressStart"));
             Assert.InRange(pressStartAt, 180, 240);
 
-            Play.Show(GameState_PressStart.GetInstance(game));
+            Play.ShowPressStart();
             Play.Type("3 start");
             Assert.True(Play.Until(() => Play.Line == "Menus/Logo_BG | Menus/All_Selector@726,300 | Menus/Menu_MenuItems | Menus/Menu_Purchase"));
             Assert.Equal(Microsoft.Xna.Framework.PlayerIndex.Three, Game1.MenuPlayer);

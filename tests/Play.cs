@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Avatar_3D_Adventure;
 using Microsoft.Xna.Framework;
 using StandIn;
@@ -62,13 +63,37 @@ namespace Tests
             return condition();
         }
 
+        /// <summary>What the stand-in prints while the action runs.</summary>
+        public static string Printed(Action action)
+        {
+            TextWriter console = Console.Out;
+            StringWriter printed = new StringWriter();
+            Console.SetOut(printed);
+            try { action(); }
+            finally { Console.SetOut(console); }
+            return printed.ToString();
+        }
+
+        public static void ShowMenu(int item)
+        {
+            Show(GameState_Menu.GetInstance(Game));
+            GameState_Menu.GetInstance(Game).selectedItem = item;
+        }
+
+        /// <summary>Steps until a line starting so shows with no fade over it.</summary>
+        public static bool Shows(string start, int max = 1200)
+        {
+            return Until(() => Line.StartsWith(start) && !Line.Contains("fade@0,0,1280x720"), max);
+        }
+
         /// <summary>
-        /// The press-start screen as at boot: a corrupt save leaves its load marked completed, and
-        /// only boot shows this screen in the game.
+        /// The press-start screen as at boot, with the menu on its first item: a corrupt save
+        /// leaves the load marked completed, and only boot shows this screen in the game.
         /// </summary>
         public static void ShowPressStart()
         {
             GameState_PressStart.GetInstance(Game).LoadingCompleted = false;
+            GameState_Menu.GetInstance(Game).selectedItem = 0;
             Show(GameState_PressStart.GetInstance(Game));
         }
 

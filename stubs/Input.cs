@@ -16,27 +16,28 @@ namespace Microsoft.Xna.Framework.Input
         /// <summary>Steps each button stays pressed.</summary>
         public readonly int[] Held = new int[10];
         public Vector2 LeftStick, RightStick;
-        public ButtonState this[Button button] { get { return Held[(int)button] > 0 ? ButtonState.Pressed : ButtonState.Released; } }
+        /// <summary>A default state has no pad, and so everything released.</summary>
+        public static ButtonState Of(Pad pad, Button button) { return pad != null && pad.Held[(int)button] > 0 ? ButtonState.Pressed : ButtonState.Released; }
     }
 
     public struct GamePadButtons
     {
         internal Pad pad;
-        public ButtonState A { get { return pad[Button.A]; } }
-        public ButtonState B { get { return pad[Button.B]; } }
-        public ButtonState X { get { return pad[Button.X]; } }
-        public ButtonState Y { get { return pad[Button.Y]; } }
-        public ButtonState Start { get { return pad[Button.Start]; } }
-        public ButtonState Back { get { return pad[Button.Back]; } }
+        public ButtonState A { get { return Pad.Of(pad, Button.A); } }
+        public ButtonState B { get { return Pad.Of(pad, Button.B); } }
+        public ButtonState X { get { return Pad.Of(pad, Button.X); } }
+        public ButtonState Y { get { return Pad.Of(pad, Button.Y); } }
+        public ButtonState Start { get { return Pad.Of(pad, Button.Start); } }
+        public ButtonState Back { get { return Pad.Of(pad, Button.Back); } }
     }
 
     public struct GamePadDPad
     {
         internal Pad pad;
-        public ButtonState Up { get { return pad[Button.Up]; } }
-        public ButtonState Down { get { return pad[Button.Down]; } }
-        public ButtonState Left { get { return pad[Button.Left]; } }
-        public ButtonState Right { get { return pad[Button.Right]; } }
+        public ButtonState Up { get { return Pad.Of(pad, Button.Up); } }
+        public ButtonState Down { get { return Pad.Of(pad, Button.Down); } }
+        public ButtonState Left { get { return Pad.Of(pad, Button.Left); } }
+        public ButtonState Right { get { return Pad.Of(pad, Button.Right); } }
     }
 
     public struct GamePadThumbSticks

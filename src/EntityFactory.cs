@@ -69,6 +69,7 @@ namespace Avatar_3D_Adventure
 
         public static void clearEnemies()
         {
+            foreach (Entity3D e in enemies) e.Alive = false;
         }
 
         /// <summary>

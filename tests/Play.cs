@@ -80,10 +80,15 @@ namespace Tests
             GameState_Menu.GetInstance(Game).selectedItem = item;
         }
 
-        /// <summary>Steps until a line starting so shows with no fade over it.</summary>
+        /// <summary>
+        /// Steps until a line starting so shows with no fade over it, then once more: the step
+        /// that ends a fade does not update the state.
+        /// </summary>
         public static bool Shows(string start, int max = 1200)
         {
-            return Until(() => Line.StartsWith(start) && !Line.Contains("fade@0,0,1280x720"), max);
+            bool shown = Until(() => Line.StartsWith(start) && !Line.Contains("fade@0,0,1280x720"), max);
+            Steps(1);
+            return shown;
         }
 
         /// <summary>

@@ -33,13 +33,21 @@ namespace StandIn
 
         internal static void Print(string text) { Console.Out.WriteLine(text); }
 
-        /// <summary>Reads standard input on a background thread, so the program still ends on Exit.</summary>
+        /// <summary>
+        /// Reads standard input on a background thread, so the program still ends on Exit; at its
+        /// end every stick is let go.
+        /// </summary>
         internal static void StartReading()
         {
             Thread reader = new Thread(() =>
             {
                 string text;
                 while ((text = Console.In.ReadLine()) != null) Command(text);
+                for (int pad = 1; pad <= 4; pad++)
+                {
+                    Command(pad + " lstick 0 0");
+                    Command(pad + " rstick 0 0");
+                }
             });
             reader.IsBackground = true;
             reader.Start();

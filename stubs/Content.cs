@@ -29,12 +29,7 @@ namespace Microsoft.Xna.Framework.Content
             if (type == typeof(Effect)) return new Effect();
             if (type == typeof(CustomAvatarAnimationData))
                 return new CustomAvatarAnimationData(assetName, TimeSpan.Zero, new List<Keyframe>());
-            throw new ContentLoadException("No placeholder for " + type.Name + " " + assetName);
+            throw new NotSupportedException("No placeholder for " + type.Name + " " + assetName);
         }
-    }
-
-    public class ContentLoadException : Exception
-    {
-        public ContentLoadException(string message) : base(message) { }
     }
 }

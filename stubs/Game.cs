@@ -12,12 +12,7 @@ namespace Microsoft.Xna.Framework
 {
     public class GameTime
     {
-        public GameTime(TimeSpan totalGameTime, TimeSpan elapsedGameTime)
-        {
-            TotalGameTime = totalGameTime;
-            ElapsedGameTime = elapsedGameTime;
-        }
-        public TimeSpan TotalGameTime { get; private set; }
+        public GameTime(TimeSpan totalGameTime, TimeSpan elapsedGameTime) { ElapsedGameTime = elapsedGameTime; }
         public TimeSpan ElapsedGameTime { get; private set; }
     }
 
@@ -45,7 +40,7 @@ namespace Microsoft.Xna.Framework
         public int PreferredBackBufferHeight { get; set; }
         public ShaderProfile MinimumVertexShaderProfile { get; set; }
         public ShaderProfile MinimumPixelShaderProfile { get; set; }
-        public GraphicsDevice GraphicsDevice { get; internal set; }
+        internal GraphicsDevice GraphicsDevice { get; set; }
     }
 
     public class Game : IDisposable

@@ -116,9 +116,9 @@ namespace Microsoft.Xna.Framework.GamerServices
         {
             BoneTransforms = Enumerable.Repeat(Matrix.Identity, AvatarRenderer.BoneCount).ToList().AsReadOnly();
         }
-        public TimeSpan CurrentPosition { get; set; }
+        TimeSpan position;
         public ReadOnlyCollection<Matrix> BoneTransforms { get; private set; }
         public AvatarExpression Expression { get { return new AvatarExpression(); } }
-        public void Update(TimeSpan elapsedAnimationTime, bool loop) { CurrentPosition += elapsedAnimationTime; }
+        public void Update(TimeSpan elapsedAnimationTime, bool loop) { position += elapsedAnimationTime; }
     }
 }

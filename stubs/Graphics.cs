@@ -56,7 +56,7 @@ namespace Microsoft.Xna.Framework.Graphics
     public class Texture2D
     {
         internal Texture2D(string name) { Name = name; }
-        public string Name { get; set; }
+        internal string Name { get; private set; }
         /// <summary>For a render target's texture: what was drawn into the target.</summary>
         internal List<ScreenItem> Drawn;
     }

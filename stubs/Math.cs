@@ -45,7 +45,6 @@ namespace Microsoft.Xna.Framework
         public static bool operator !=(Vector3 a, Vector3 b) => a.V != b.V;
         public override bool Equals(object obj) => obj is Vector3 v && v == this;
         public override int GetHashCode() => V.GetHashCode();
-        public override string ToString() => V.ToString();
     }
 
     public struct Vector4
@@ -83,8 +82,8 @@ namespace Microsoft.Xna.Framework
 
     public struct Color
     {
-        public byte R, G, B, A;
-        public Color(byte r, byte g, byte b) { R = r; G = g; B = b; A = 255; }
+        internal byte R, G, B, A;
+        internal Color(byte r, byte g, byte b) { R = r; G = g; B = b; A = 255; }
         public Color(Color rgb, byte a) { this = rgb; A = a; }
         public Vector4 ToVector4() => new Vector4(R / 255f, G / 255f, B / 255f, A / 255f);
         public static Color White { get { return new Color(255, 255, 255); } }

@@ -6,14 +6,6 @@ namespace Tests
 {
     public class LobbyTests
     {
-        static Game1 ShowLobby()
-        {
-            Game1 game = Play.Game;
-            Game1.Player1.InGame = Game1.Player2.InGame = Game1.Player3.InGame = Game1.Player4.InGame = false;
-            Play.Show(GameState_PreGame.GetInstance(game));
-            return game;
-        }
-
         [Fact]
         public void PlayEmptiesTheLobbyWhereStartJoinsBLeavesAndBOnAnEmptyPadGoesBack()
         {
@@ -35,7 +27,7 @@ namespace Tests
         [Fact]
         public void SignInReadsTheNamesAgainHalfASecondLater()
         {
-            ShowLobby();
+            Play.ShowLobby();
             Play.Type("4 start");
             Play.Type("4 signin Bob");
             Assert.Contains("\"Guest\"", Play.Line);
@@ -51,7 +43,7 @@ namespace Tests
         [Fact]
         public void StartFromAJoinedPadStartsANewGameWithThreeLivesAloneAndNoneInCompany()
         {
-            ShowLobby();
+            Play.ShowLobby();
             Play.Type("start");
             Play.Type("start");
             Assert.True(Play.Until(() => Play.Line == "Menus/Loading_BG"));
@@ -59,7 +51,7 @@ namespace Tests
             Assert.Equal(1, Game1.Wave);
             Assert.Equal(3, Game1.Player1.Lives);
 
-            ShowLobby();
+            Play.ShowLobby();
             Play.Type("start");
             Play.Type("3 start");
             Play.Type("3 start");
@@ -71,7 +63,7 @@ namespace Tests
         [Fact]
         public void InTrialTheFifthWaveShowsTrialOverWhoseItemsPurchaseOrGoBackToTheMenu()
         {
-            Game1 game = ShowLobby();
+            Game1 game = Play.ShowLobby();
             GameState_Playing playing = GameState_Playing.GetInstance(game);
             Play.Type("start");
             Play.Type("start");
@@ -98,7 +90,7 @@ namespace Tests
         [Fact]
         public void InFullModeTrialOverResumesPlay()
         {
-            Game1 game = ShowLobby();
+            Game1 game = Play.ShowLobby();
             Play.Type("start");
             Play.Type("start");
             Assert.True(Play.Shows("Sprites/hud@126,70"));

@@ -63,6 +63,15 @@ namespace Tests
             return condition();
         }
 
+        /// <summary>The lobby with nobody joined, as the menu's Play leaves it.</summary>
+        public static Game1 ShowLobby()
+        {
+            Game1 game = Game;
+            Game1.Player1.InGame = Game1.Player2.InGame = Game1.Player3.InGame = Game1.Player4.InGame = false;
+            Show(GameState_PreGame.GetInstance(game));
+            return game;
+        }
+
         /// <summary>What the stand-in prints while the action runs.</summary>
         public static string Printed(Action action)
         {

@@ -11,9 +11,7 @@ namespace Tests
         /// <summary>Joins the given pads in the lobby and starts, up to the first wave's play.</summary>
         public static Game1 StartGame(params int[] pads)
         {
-            Game1 game = Play.Game;
-            Game1.Player1.InGame = Game1.Player2.InGame = Game1.Player3.InGame = Game1.Player4.InGame = false;
-            Play.Show(GameState_PreGame.GetInstance(game));
+            Game1 game = Play.ShowLobby();
             foreach (int pad in pads) Play.Type(pad + " start");
             Play.Type(pads[0] + " start");
             Assert.True(Play.Shows("Sprites/hud"));

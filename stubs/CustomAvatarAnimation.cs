@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 
 namespace CustomAvatarAnimation
 {
@@ -31,7 +32,6 @@ namespace CustomAvatarAnimation
 
     public class CustomAvatarAnimationPlayer
     {
-        const int BoneCount = 71;
         readonly IList<Keyframe> keyframes;
 
         public CustomAvatarAnimationPlayer(string name, TimeSpan length, IList<Keyframe> keyframes)
@@ -65,8 +65,8 @@ namespace CustomAvatarAnimation
         {
             get
             {
-                Matrix[] transforms = Enumerable.Repeat(Matrix.Identity, BoneCount).ToArray();
-                TimeSpan[] times = new TimeSpan[BoneCount];
+                Matrix[] transforms = Enumerable.Repeat(Matrix.Identity, AvatarRenderer.BoneCount).ToArray();
+                TimeSpan[] times = new TimeSpan[AvatarRenderer.BoneCount];
                 foreach (Keyframe keyframe in keyframes)
                 {
                     if (keyframe.Time <= CurrentPosition && keyframe.Time >= times[keyframe.Bone])

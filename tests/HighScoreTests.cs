@@ -6,7 +6,16 @@ namespace Tests
 {
     public class HighScoreTests
     {
-        static readonly string SaveFile = Path.Combine(Directory.GetCurrentDirectory(), "SavedGames", "Avatars VS Zombies Save Data", "AVSZ");
+        /// <summary>AVSZ in the one folder under SavedGames/: the container the game opens, here by a press-start load.</summary>
+        static string SaveFile
+        {
+            get
+            {
+                string saves = Path.Combine(Directory.GetCurrentDirectory(), "SavedGames");
+                if (!Directory.Exists(saves)) PressStartToMenu(Play.Game);
+                return Path.Combine(Directory.GetDirectories(saves)[0], "AVSZ");
+            }
+        }
         const string MenuLine = "Menus/Logo_BG | Menus/All_Selector@726,300 | Menus/Menu_MenuItems | Menus/Menu_Purchase";
         const string SeededLine = "Menus/HighScores_BG | \"Ranger - Rookie - Scout - Ace\" | \"WAVE: 12\" | \"SCORE: 10000\" | " +
             "\"Plucky - Prisoner 13 - Spaceman - Pixel\" | \"WAVE: 7\" | \"SCORE: 5000\" | " +

@@ -18,6 +18,7 @@ namespace Avatar_3D_Adventure
         }
 
         public int selectedItem = 0;
+        public GamePadState[] pgps = new GamePadState[4];
         private int previousSelectedItem = 0;   //For SFX
         private int selectorAlpha = 255;
         private bool selectorFadeOut = true;
@@ -43,7 +44,8 @@ namespace Avatar_3D_Adventure
             // holding the stick moves the selection every frame until the clamp stops it.
             for (PlayerIndex p = PlayerIndex.One; p <= PlayerIndex.Four; p++)
             {
-                if (GamePad.GetState(p).Buttons.Start == ButtonState.Pressed)  //Unpause
+                // Start counts only on its press edge, so the press that paused does not unpause.
+                if (GamePad.GetState(p).Buttons.Start == ButtonState.Pressed && pgps[(int)p].Buttons.Start != ButtonState.Pressed)  //Unpause
                 {
                     // The loop continues after the state change, so a later pad in the same frame
                     // can still act on this menu.
@@ -67,6 +69,7 @@ namespace Avatar_3D_Adventure
                         game.setMusic("m_menu");
                     }
                 }
+                pgps[(int)p] = GamePad.GetState(p);
             }
 
             // The selector pulses between alpha 128 and 255 in steps of 4, about 32 frames each

@@ -253,6 +253,7 @@ namespace Avatar_3D_Adventure
             {
                 game.ChangeGameState(GameState_Pause.GetInstance(game));
                 GameState_Pause.GetInstance(game).selectedItem = 0;
+                GameState_Pause.GetInstance(game).pgps[(int)ControllingPlayer] = gamePadState;
             }
 
             //set the translation

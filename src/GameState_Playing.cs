@@ -261,9 +261,9 @@ namespace Avatar_3D_Adventure
                                 game.setMusic("Silence");
 
                             }
-                            // Every third wave index, including zero, gets a break before the next
-                            // wave; the break's end then loads a new arena.
-                            if (Game1.Wave % 3 == 0)
+                            // Otherwise every third wave index, including zero, gets a break before
+                            // the next wave; the break's end then loads a new arena.
+                            else if (Game1.Wave % 3 == 0)
                                 enterBreakTime();
                             else
                                 LoadNextWave();

@@ -40,8 +40,9 @@ namespace Tests
         public void StartPausesAndStartResumesOrTheSecondItemQuitsToTheMenu()
         {
             Game1 game = StartGame(2);
-            Play.Type("2 start");
-            Assert.True(Play.Shows("Menus/Pause_BG | Menus/All_Selector@465,356 | Menus/Pause_MenuItems"));
+            for (int step = 0; step < 60; step++) Play.Type("2 start", 1);
+            Play.Steps(8);
+            Assert.Equal("Menus/Pause_BG | Menus/All_Selector@465,356 | Menus/Pause_MenuItems", Play.Line);
             Play.Type("3 start");
             Assert.True(Play.Shows("Sprites/hud@890,70"));
 
@@ -82,6 +83,7 @@ namespace Tests
                 playing.currentWave.Clear();
                 EntityFactory.clearEnemies();
                 Assert.True(Play.Shows("Menus/Win_BG", 60));
+                Assert.Equal("Silence", game.CurrentMusic.Name);
             }
             finally { Guide.IsTrialMode = true; }
         }

@@ -110,7 +110,7 @@ namespace Avatar_3D_Adventure
             try
             {
                 // open up the user's storage container
-                StorageContainer container =
+                using StorageContainer container =
                     storageDevice.OpenContainer("Avatars VS Zombies Save Data");
 
                 // generate a path to a file in their storage device
@@ -118,7 +118,7 @@ namespace Avatar_3D_Adventure
                 string filename = Path.Combine(container.Path, "AVSZ");
 
                 // open the file. if there is no file there, then one will be created
-                FileStream stream = File.Open(filename, FileMode.Create);
+                using FileStream stream = File.Open(filename, FileMode.Create);
 
                 // create an XML serializer for our data
                 XmlSerializer serializer =
@@ -201,7 +201,7 @@ namespace Avatar_3D_Adventure
             try
             {
                 // open up user's storage device
-                StorageContainer container =
+                using StorageContainer container =
                     storageDevice.OpenContainer("Avatars VS Zombies Save Data");
 
                 // find the path of the saved game file

@@ -75,6 +75,7 @@ namespace Avatar_3D_Adventure
                 // Timer and flags are reset here because the same instance is reused the next time
                 // the game ends.
                 game.ChangeGameState(GameState_HighScores.GetInstance(game));
+                GameState_HighScores.GetInstance(game).pgps = GamePad.GetState(Game1.MenuPlayer);
                 game.setMusic("m_menu");
                 SavingCompleted = false;
                 PlayedSound = false;

@@ -73,6 +73,7 @@ namespace Avatar_3D_Adventure
                 // is reused for the next win.
                 game.setMusic("m_menu");
                 game.ChangeGameState(GameState_HighScores.GetInstance(game));
+                GameState_HighScores.GetInstance(game).pgps = GamePad.GetState(Game1.MenuPlayer);
                 PlayedSound = false;
                 SavingCompleted = false;
                 saveTimer = -100;

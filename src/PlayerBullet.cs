@@ -29,8 +29,8 @@ namespace Avatar_3D_Adventure
             }
 
             rotationZ += 2f;
-            // Wraps the spin value so it stays bounded.
-            if (rotationZ >= 100f) rotationZ = 0f;
+            // Wraps the spin value by a full turn so it stays bounded without a visible jump.
+            if (rotationZ >= MathHelper.TwoPi) rotationZ -= MathHelper.TwoPi;
 
             base.customUpdate(gameTime);
         }

@@ -76,6 +76,7 @@ namespace Microsoft.Xna.Framework
 
     public static class MathHelper
     {
+        public const float TwoPi = (float)(System.Math.PI * 2);
         public static float ToRadians(float degrees) => degrees * (float)System.Math.PI / 180f;
         public static float Clamp(float value, float min, float max) => System.Math.Clamp(value, min, max);
     }

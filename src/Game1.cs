@@ -740,13 +740,12 @@ namespace Avatar_3D_Adventure
                     effect.Parameters["World"].SetValue(boneTransforms[mesh.ParentBone.Index]
                         * Matrix.CreateRotationZ(entity3D.rotationZ) * Matrix.CreateRotationY(entity3D.rotationY)
                         * Matrix.CreateTranslation(entity3D.Position));
-                    // The inverse-transpose for normals leaves out the entity's rotation and
-                    // scale, so it uses only the bone and translation. This differs from the World
-                    // matrix above.
+                    // The inverse-transpose for normals takes the bone, the entity's rotation and
+                    // its translation, as the World matrix above does.
                     effect.Parameters["WorldIT"].SetValue(
                         Matrix.Transpose(Matrix.Invert(
                             boneTransforms[mesh.ParentBone.Index] *
-                            Matrix.CreateRotationY(0) *
+                            Matrix.CreateRotationZ(entity3D.rotationZ) * Matrix.CreateRotationY(entity3D.rotationY) *
                             Matrix.CreateTranslation(entity3D.Position)
                             )));
                 }
@@ -782,7 +781,7 @@ namespace Avatar_3D_Adventure
                     effect.Parameters["WorldIT"].SetValue(
                         Matrix.Transpose(Matrix.Invert(
                             boneTransforms[mesh.ParentBone.Index] *
-                            Matrix.CreateRotationY(0) *
+                            Matrix.CreateRotationZ(entity3D.rotationZ) * Matrix.CreateRotationY(entity3D.rotationY) *
                             Matrix.CreateTranslation(entity3D.Position)
                             )));
                 }

@@ -31,10 +31,10 @@ namespace Avatar_3D_Adventure
             // velocity is zero.
             if (onGround)
             {
-                Vector3 normalizefun = TargetPlayer.Position - Position;
-                normalizefun.Normalize();
-                normalizefun *= MOVE_SPEED;
-                Velocity = normalizefun;
+                Vector3 moveVel = TargetPlayer.Position - Position;
+                moveVel.Normalize();
+                moveVel *= MOVE_SPEED;
+                Velocity = moveVel;
             }
             else
                 Velocity = Vector3.Zero;

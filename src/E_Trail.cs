@@ -19,7 +19,7 @@ namespace Avatar_3D_Adventure
         /// Both timers start at 0, so the first update drops a trail object and picks a direction
         /// right away.
         /// </summary>
-        float unoTimer = 0;
+        float poopTimer = 0;
         float moveTimer = 0;
         float animTimer = ANIM_TIME;
 
@@ -39,10 +39,10 @@ namespace Avatar_3D_Adventure
 
         public override void customUpdate(GameTime gameTime)
         {
-            unoTimer -= gameTime.ElapsedGameTime.Milliseconds;
-            if (unoTimer <= 0)
+            poopTimer -= gameTime.ElapsedGameTime.Milliseconds;
+            if (poopTimer <= 0)
             {
-                unoTimer = POOP_INTERVAL;
+                poopTimer = POOP_INTERVAL;
                 EntityFactory.getInstance().makeE_TrailPoop(Position);
             }
 

@@ -17,7 +17,7 @@ namespace Avatar_3D_Adventure
     public class Game1 : Microsoft.Xna.Framework.Game
     {
         #region Variables
-/**============== V1ARIABLES ===========**/
+/**============== VARIABLES ===========**/
         // Main Variables
         GraphicsDeviceManager graphics;
         SpriteBatch spriteBatch;

@@ -118,7 +118,7 @@ namespace Avatar_3D_Adventure
 
         public override void customDraw(SpriteBatch spriteBatch, GameTime gameTime)
         {
-            float orbitAngle = 45f;
+            float fieldOfView = 45f;
 
             game.GraphicsDevice.Clear(Color.Black);
             // The four figures differ only in X offset, set 16 units apart and symmetric about the
@@ -129,7 +129,7 @@ namespace Avatar_3D_Adventure
                            Matrix.CreateRotationY(60f) *
                            Matrix.CreateTranslation(new Vector3(-24f, -30, -100f));
                 Game1.Player1.AvatarModel.Projection = Matrix.CreatePerspectiveFieldOfView(
-                    MathHelper.ToRadians(orbitAngle),
+                    MathHelper.ToRadians(fieldOfView),
                     16f / 9f, 1f, 10000);
                 Game1.Player1.AvatarModel.View = Matrix.CreateLookAt(
                     Vector3.Zero,
@@ -143,7 +143,7 @@ namespace Avatar_3D_Adventure
                            Matrix.CreateRotationY(60f) *
                            Matrix.CreateTranslation(new Vector3(-8, -30, -100f));
                 Game1.Player2.AvatarModel.Projection = Matrix.CreatePerspectiveFieldOfView(
-                    MathHelper.ToRadians(orbitAngle),
+                    MathHelper.ToRadians(fieldOfView),
                     16f / 9f, 1f, 10000);
                 Game1.Player2.AvatarModel.View = Matrix.CreateLookAt(
                     Vector3.Zero,
@@ -157,7 +157,7 @@ namespace Avatar_3D_Adventure
                            Matrix.CreateRotationY(60f) *
                            Matrix.CreateTranslation(new Vector3(8, -30, -100f));
                 Game1.Player3.AvatarModel.Projection = Matrix.CreatePerspectiveFieldOfView(
-                    MathHelper.ToRadians(orbitAngle),
+                    MathHelper.ToRadians(fieldOfView),
                     16f / 9f, 1f, 10000);
                 Game1.Player3.AvatarModel.View = Matrix.CreateLookAt(
                     Vector3.Zero,
@@ -171,7 +171,7 @@ namespace Avatar_3D_Adventure
                            Matrix.CreateRotationY(60f) *
                            Matrix.CreateTranslation(new Vector3(24f, -30, -100f));
                 Game1.Player4.AvatarModel.Projection = Matrix.CreatePerspectiveFieldOfView(
-                    MathHelper.ToRadians(orbitAngle),
+                    MathHelper.ToRadians(fieldOfView),
                     16f / 9f, 1f, 10000);
                 Game1.Player4.AvatarModel.View = Matrix.CreateLookAt(
                     Vector3.Zero,

@@ -117,8 +117,8 @@ namespace Avatar_3D_Adventure
 
         public override void customDraw(SpriteBatch spriteBatch, GameTime gameTime)
         {
-            // Used as the field of view in degrees.
-            float orbitAngle = 45f;
+            // In degrees.
+            float fieldOfView = 45f;
 
             game.GraphicsDevice.Clear(Color.Black);
             // Every figure shares the same camera at the origin looking down -Z; only the X offset
@@ -129,7 +129,7 @@ namespace Avatar_3D_Adventure
                            Matrix.CreateRotationY(60f) *
                            Matrix.CreateTranslation(new Vector3(-24f, -30, -100f));
                 Game1.Player1.AvatarModel.Projection = Matrix.CreatePerspectiveFieldOfView(
-                    MathHelper.ToRadians(orbitAngle),
+                    MathHelper.ToRadians(fieldOfView),
                     16f / 9f, 1f, 10000);
                 Game1.Player1.AvatarModel.View = Matrix.CreateLookAt(
                     Vector3.Zero,
@@ -143,7 +143,7 @@ namespace Avatar_3D_Adventure
                            Matrix.CreateRotationY(60f) *
                            Matrix.CreateTranslation(new Vector3(-8, -30, -100f));
                 Game1.Player2.AvatarModel.Projection = Matrix.CreatePerspectiveFieldOfView(
-                    MathHelper.ToRadians(orbitAngle),
+                    MathHelper.ToRadians(fieldOfView),
                     16f / 9f, 1f, 10000);
                 Game1.Player2.AvatarModel.View = Matrix.CreateLookAt(
                     Vector3.Zero,
@@ -157,7 +157,7 @@ namespace Avatar_3D_Adventure
                            Matrix.CreateRotationY(60f) *
                            Matrix.CreateTranslation(new Vector3(8, -30, -100f));
                 Game1.Player3.AvatarModel.Projection = Matrix.CreatePerspectiveFieldOfView(
-                    MathHelper.ToRadians(orbitAngle),
+                    MathHelper.ToRadians(fieldOfView),
                     16f / 9f, 1f, 10000);
                 Game1.Player3.AvatarModel.View = Matrix.CreateLookAt(
                     Vector3.Zero,
@@ -171,7 +171,7 @@ namespace Avatar_3D_Adventure
                            Matrix.CreateRotationY(60f) *
                            Matrix.CreateTranslation(new Vector3(24f, -30, -100f));
                 Game1.Player4.AvatarModel.Projection = Matrix.CreatePerspectiveFieldOfView(
-                    MathHelper.ToRadians(orbitAngle),
+                    MathHelper.ToRadians(fieldOfView),
                     16f / 9f, 1f, 10000);
                 Game1.Player4.AvatarModel.View = Matrix.CreateLookAt(
                     Vector3.Zero,

@@ -362,10 +362,10 @@ namespace Avatar_3D_Adventure
         }
 
         /// <summary>
-        /// lolV is this update's movement; moving each bullet by its negative cancels the step the
-        /// player just took.
+        /// translation is this update's movement; moving each bullet by its negative cancels the
+        /// step the player just took.
         /// </summary>
-        private void fireBullet(Vector2 shotVector, Vector3 lolV)
+        private void fireBullet(Vector2 shotVector, Vector3 translation)
         {
             if (WeaponType == WeaponType.Normal)
             {
@@ -373,7 +373,7 @@ namespace Avatar_3D_Adventure
                 shotVector *= SHOT_SPEED_NORMAL;
 
                 Bullet_Normal bullet = EntityFactory.getInstance().makePlayerBullet_Normal(position, new Vector3(shotVector.X, 0, -shotVector.Y), ControllingPlayer);
-                bullet.Move(-lolV);
+                bullet.Move(-translation);
 
                 shotTimer = SHOT_REST_NORMAL;
 
@@ -385,7 +385,7 @@ namespace Avatar_3D_Adventure
                 shotVector *= SHOT_SPEED_RAPID;
 
                 Bullet_Rapid bullet = EntityFactory.getInstance().makePlayerBullet_Rapid(position, new Vector3(shotVector.X, 0, -shotVector.Y), ControllingPlayer);
-                bullet.Move(-lolV);
+                bullet.Move(-translation);
 
                 shotTimer = SHOT_REST_RAPID;
 
@@ -401,19 +401,19 @@ namespace Avatar_3D_Adventure
                 shotVector *= SHOT_SPEED_SPREAD;
 
                 Bullet_Spread bullet = EntityFactory.getInstance().makePlayerBullet_Spread(position, new Vector3(shotVector.X, 0, -shotVector.Y), ControllingPlayer);
-                bullet.Move(-lolV);
+                bullet.Move(-translation);
 
                 // The two extra spread bullets are the shot turned by +10 and -10 degrees (10 ×
                 // 0.01745329 radians each).
                 Vector2 tempRotateShot = new Vector2(shotVector.X, shotVector.Y);
                 tempRotateShot = Vector2.Transform(tempRotateShot, Matrix.CreateRotationZ(10f * 0.01745329f));
                 Bullet_Spread bullet2 = EntityFactory.getInstance().makePlayerBullet_Spread(position, new Vector3(tempRotateShot.X, 0, -tempRotateShot.Y), ControllingPlayer);
-                bullet2.Move(-lolV);
+                bullet2.Move(-translation);
 
                 tempRotateShot = new Vector2(shotVector.X, shotVector.Y);
                 tempRotateShot = Vector2.Transform(tempRotateShot, Matrix.CreateRotationZ(10f * -0.01745329f));
                 Bullet_Spread bullet3 = EntityFactory.getInstance().makePlayerBullet_Spread(position, new Vector3(tempRotateShot.X, 0, -tempRotateShot.Y), ControllingPlayer);
-                bullet3.Move(-lolV);
+                bullet3.Move(-translation);
 
                 shotTimer = SHOT_REST_SPREAD;
 
@@ -427,7 +427,7 @@ namespace Avatar_3D_Adventure
                 shotVector *= SHOT_SPEED_SPLASH;
 
                 Bullet_Splash bullet = EntityFactory.getInstance().makePlayerBullet_Rocket(position, new Vector3(shotVector.X, 0, -shotVector.Y), ControllingPlayer);
-                bullet.Move(-lolV);
+                bullet.Move(-translation);
 
                 shotTimer = SHOT_REST_SPLASH;
 

@@ -52,7 +52,7 @@ namespace Avatar_3D_Adventure
                 GoNewDir();
                 // Random.Next excludes its upper bound, so the next turn comes 1500 to 2499 ms
                 // later.
-                moveTimer = (float)Game1.RandomNumber.Next(MOVE_TIME - 500, MOVE_TIME + 500);
+                moveTimer = Game1.RandomNumber.Next(MOVE_TIME - 500, MOVE_TIME + 500);
             }
 
             animTimer -= gameTime.ElapsedGameTime.Milliseconds;

@@ -124,8 +124,7 @@ namespace Avatar_3D_Adventure
             {
                 if (entity is T && !(entity.Alive))
                 {
-                    T returnEntity = (T)entity;
-                    return returnEntity;
+                    return (T)entity;
                 }
             }
 
@@ -142,8 +141,7 @@ namespace Avatar_3D_Adventure
             {
                 if (entity is T && !(entity.Alive))
                 {
-                    T returnEntity = (T)entity;
-                    return returnEntity;
+                    return (T)entity;
                 }
             }
 
@@ -156,8 +154,7 @@ namespace Avatar_3D_Adventure
             {
                 if (entity is T && !(entity.Alive))
                 {
-                    T returnEntity = (T)entity;
-                    return returnEntity;
+                    return (T)entity;
                 }
             }
 

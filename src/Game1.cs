@@ -124,7 +124,6 @@ namespace Avatar_3D_Adventure
         AudioEngine engine;
         public SoundBank soundBank;
         WaveBank waveBank;
-        Cue tempCue;
         Cue currentMusic;
         #endregion
 
@@ -477,7 +476,7 @@ namespace Avatar_3D_Adventure
             // Holds the remaining milliseconds within the minute for now; it becomes whole seconds
             // after the millis are taken from it.
             int seconds = (int)(milliseconds % 60000);
-            int millis = (int)(seconds % 1000);
+            int millis = seconds % 1000;
             seconds = seconds / 1000;
 
             string s_min;
@@ -613,8 +612,7 @@ namespace Avatar_3D_Adventure
             {
                 if (value == null)
                 {
-                    Cue temp = null;
-                    if (currentMusic != null) temp = currentMusic;
+                    Cue temp = currentMusic;
                     currentMusic = soundBank.GetCue("Silence");
                     currentMusic.Play();
                     if (temp != null) temp.Dispose();
@@ -625,8 +623,7 @@ namespace Avatar_3D_Adventure
                     // restarted nor disposed.
                     if (currentMusic == value)
                         return;
-                    Cue temp = null;
-                    if (currentMusic != null) temp = currentMusic;
+                    Cue temp = currentMusic;
                     currentMusic = value;
                     currentMusic.Play();
                     if (temp != null) temp.Dispose();
@@ -645,16 +642,10 @@ namespace Avatar_3D_Adventure
                 if (trackName.Equals(currentMusic.Name))
                     return;
                 else
-                {
-                    tempCue = soundBank.GetCue(trackName);
-                    CurrentMusic = tempCue;
-                }
+                    CurrentMusic = soundBank.GetCue(trackName);
             }
             else
-            {
-                tempCue = soundBank.GetCue("Silence");
-                CurrentMusic = tempCue;
-            }
+                CurrentMusic = soundBank.GetCue("Silence");
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Avatar_3D_Adventure
         /// </summary>
         private float saveTimer = -100;
 
-        public static new GameState_GameOver GetInstance(Game1 game)
+        public static GameState_GameOver GetInstance(Game1 game)
         {
             if (instance == null)
                 instance = new GameState_GameOver(game);

@@ -21,7 +21,7 @@ namespace Avatar_3D_Adventure
         /// Lazily creates the single shared instance, so the previous pad state and loaded texture
         /// persist across visits.
         /// </summary>
-        public static new GameState_HighScores GetInstance(Game1 game)
+        public static GameState_HighScores GetInstance(Game1 game)
         {
             if (instance == null)
                 instance = new GameState_HighScores(game);

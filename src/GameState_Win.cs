@@ -16,7 +16,7 @@ namespace Avatar_3D_Adventure
         //static persistant instance of this gamestate
         private static GameState_Win instance;
 
-        public static new GameState_Win GetInstance(Game1 game)
+        public static GameState_Win GetInstance(Game1 game)
         {
             if (instance == null)
                 instance = new GameState_Win(game);

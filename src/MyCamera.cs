@@ -131,13 +131,13 @@ namespace Avatar_3D_Adventure
             width = (int)(maxX - minX);
             height = (int)(maxZ - minZ);
 
-            bounds = new Rectangle((int)minX, (int)minZ, (int)width, (int)height);
+            bounds = new Rectangle((int)minX, (int)minZ, width, height);
             #endregion
 
             #region Compute Zoom
             // Depth gets 150 extra because the camera looks down at an angle; whichever span is
             // larger sets the target height.
-            desiredZoomOut = Math.Max((int)height + 150, (int)width);
+            desiredZoomOut = Math.Max(height + 150, width);
 
             // Moves at most ZOOM_RATE per frame and clamps so it never overshoots the target.
             // Example: zoomOut 300 with target 302 goes to 302, not 305.
@@ -160,7 +160,7 @@ namespace Avatar_3D_Adventure
             Position = new Vector3
                 (
                     bounds.Center.X, zoomOut,
-                    ((float)(bounds.Center.Y) + (((float)zoomOut) * 0.5f) + 50f)
+                    (bounds.Center.Y + (zoomOut * 0.5f) + 50f)
                 );
 
             // The target lies zoomOut below and zoomOut/2 ahead, giving a fixed downward tilt

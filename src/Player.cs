@@ -302,11 +302,9 @@ namespace Avatar_3D_Adventure
             else if (Velocity.Y < -TERMINAL_VELOCITY) velocity.Y = -TERMINAL_VELOCITY;
 
             //Check collisions against "good" objects
-            Entity3D entity;
             Vector3 response;
-            foreach (Entity3D entity2 in EntityFactory.GetActiveEntities())
+            foreach (Entity3D entity in EntityFactory.GetActiveEntities())
             {
-                entity = entity2;
                 response = checkForCollisions(entity);
                 if (response != Vector3.Zero) onCollision(entity, response);
             }

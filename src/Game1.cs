@@ -31,7 +31,7 @@ namespace Avatar_3D_Adventure
 
         // Entities
         #region Entities
-        public static PlayerIndex MenuPlayer = (PlayerIndex)0;
+        public static PlayerIndex MenuPlayer = PlayerIndex.One;
         public static Random RandomNumber = new Random();
         public EntityFactory factory;
         public static Player Player1;
@@ -136,7 +136,7 @@ namespace Avatar_3D_Adventure
             graphics = new GraphicsDeviceManager(this);
             Content.RootDirectory = "Content";
             graphics.PreferredBackBufferHeight = 720;
-            graphics.PreferredBackBufferWidth = 1280;
+            graphics.PreferredBackBufferWidth = GAME_WIDTH;
             graphics.MinimumVertexShaderProfile = ShaderProfile.VS_2_0;
             graphics.MinimumPixelShaderProfile = ShaderProfile.PS_2_0;
 
@@ -324,7 +324,7 @@ namespace Avatar_3D_Adventure
             // A full-screen black quad drawn after the state, with alpha set by the fade; at
             // fadeAlpha 0 it is fully transparent. The size matches the back buffer set in the
             // constructor.
-            spriteBatch.Draw(Empty, new Rectangle(0, 0, 1280, 720), new Color(Color.Black, fadeAlpha));
+            spriteBatch.Draw(Empty, new Rectangle(0, 0, GAME_WIDTH, 720), new Color(Color.Black, fadeAlpha));
             spriteBatch.End();
             base.Draw(gameTime);
         }

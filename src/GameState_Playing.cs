@@ -125,7 +125,7 @@ namespace Avatar_3D_Adventure
             breakTimeFont = game.Content.Load<SpriteFont>("BreakTimeFont");
             breakTimeRenderTarget = new RenderTarget2D(game.GraphicsDevice, 512, 512, 1, game.GraphicsDevice.DisplayMode.Format);
 
-            bloomBlurRenderTarget = new RenderTarget2D(game.GraphicsDevice, 1280, 720, 1, game.GraphicsDevice.DisplayMode.Format);
+            bloomBlurRenderTarget = new RenderTarget2D(game.GraphicsDevice, Game1.GAME_WIDTH, 720, 1, game.GraphicsDevice.DisplayMode.Format);
 
             levelGrounds.Add(EntityFactory.getInstance().makeDetail("Models/Arenas/grass/level_grass_ground"));
             levelGrounds.Add(EntityFactory.getInstance().makeDetail("Models/Arenas/desk/level_desk_ground"));
@@ -419,7 +419,7 @@ namespace Avatar_3D_Adventure
             // is elapsed milliseconds over 6, reaching 255 at exactly 1530 ms.
             if (DeathTimer >= 0 && DeathTimer < DEATH_FADEOUT_TIME - 20)
             {
-                spriteBatch.Draw(game.Empty, new Rectangle(0, 0, 1280, 720), new Color(Color.Black, (byte)((DEATH_FADEOUT_TIME - DeathTimer) / 6)));
+                spriteBatch.Draw(game.Empty, new Rectangle(0, 0, Game1.GAME_WIDTH, 720), new Color(Color.Black, (byte)((DEATH_FADEOUT_TIME - DeathTimer) / 6)));
             }
         }
         #endregion
